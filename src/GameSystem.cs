@@ -277,11 +277,12 @@ public class GameSystem : MonoBehaviour
     public void neueFarben()
     {
         // The list is empty here only when a wrong first press made GameOver clear it in the same
-        // handler. The success flash is skipped then.
-        if (list.Count != 0)
+        // handler. The game is over then, so no next round starts.
+        if (list.Count == 0)
         {
-            StartCoroutine(RightColor());
+            return;
         }
+        StartCoroutine(RightColor());
         random = Random.Range(1, 5);
         list.Add(random);
         timerPlus += 0.1f;
