@@ -79,9 +79,10 @@ namespace UnityEngine
         {
             Coroutine[] running = routines.ToArray();
             Call("Update");
-            foreach (Coroutine coroutine in running)
+            // Newest first, so that one waiting for a nested routine resumes in the frame it ends.
+            for (int i = running.Length - 1; i >= 0; i--)
             {
-                coroutine.Step();
+                running[i].Step();
             }
             routines.RemoveAll(c => c.done);
         }
@@ -90,7 +91,7 @@ namespace UnityEngine
     public class Coroutine
     {
         IEnumerator routine;
-        float resumeAt;
+        double resumeAt;
         internal bool done;
 
         internal Coroutine(IEnumerator routine)
@@ -102,7 +103,8 @@ namespace UnityEngine
         internal void Step()
         {
             Coroutine inner = routine.Current as Coroutine;
-            if (done || Time.time < resumeAt || (inner != null && !inner.done))
+            // A millionth of a second of slack, as float frame lengths seldom add up to a wait exactly.
+            if (done || Time.time < resumeAt - 1e-6 || (inner != null && !inner.done))
             {
                 return;
             }
@@ -128,7 +130,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1.0f;
         public static float deltaTime;
-        internal static float time;
+        internal static double time;
     }
 
     public static class Random
