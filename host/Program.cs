@@ -33,9 +33,10 @@ while (!Application.quitting && !commands.IsCompleted)
         scene = Scene.Game();
     }
     Application.RunFrame(1.0f / 30);
-    if (scene.Screen() != shown)
+    string screen = scene.Screen();
+    if (screen != shown)
     {
-        shown = scene.Screen();
+        shown = screen;
         Console.WriteLine(shown);
     }
     Thread.Sleep(33);
