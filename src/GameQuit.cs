@@ -3,6 +3,7 @@ using UnityEngine;
 public class GameQuit : MonoBehaviour 
 {
     public GameObject quitCanvas;
+    private float timeScale;
 
 	void Start () 
 	{
@@ -11,11 +12,12 @@ public class GameQuit : MonoBehaviour
 	
 	void Update () 
 	{
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && !quitCanvas.activeSelf)
         {
             quitCanvas.SetActive(true);
             // A zero time scale also halts the time bar and the sequence playback until
-            // NotQuitGame restores 1.
+            // NotQuitGame restores the scale from before, so a game over stays frozen.
+            timeScale = Time.timeScale;
             Time.timeScale = 0.0f;
         }
     }
@@ -27,6 +29,6 @@ public class GameQuit : MonoBehaviour
     public void NotQuitGame()
     {
         quitCanvas.SetActive(false);
-        Time.timeScale = 1.0f;
+        Time.timeScale = timeScale;
     }
 }

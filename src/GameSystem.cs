@@ -20,7 +20,7 @@ public class GameSystem : MonoBehaviour
 
     public Image timeBar;
 
-    private float timer = 1, timerPlus = 0.1f;
+    private float timer = 1, timerPlus = 0.0f;
 
     public AudioClip pickUp, wrong, nextLevel;
 
@@ -240,8 +240,8 @@ public class GameSystem : MonoBehaviour
             redButton.SetActive(false);
             greenButton.SetActive(false);
             yellowButton.SetActive(false);
-            // The bar refills after each shown color, so input always starts from 1.0.
-            timer = 1.0f;
+            // The bar refills after each shown color, with the round's bonus timerPlus on top.
+            timer = 1.0f + timerPlus;
         }
         gameField.SetActive(true);
     }

@@ -281,7 +281,15 @@ namespace UnityEngine.UI
 
     public class Image
     {
-        public float fillAmount = 1.0f;
+        float fill = 1.0f;
+
+        // Kept between 0 and 1, as Unity keeps it.
+        public float fillAmount
+        {
+            get { return fill; }
+            set { fill = Math.Clamp(value, 0, 1); }
+        }
+
         public Color color = new Color(1, 1, 1);
     }
 }
