@@ -105,30 +105,28 @@ public class GameSystem : MonoBehaviour
     }
     IEnumerator RightColor()
     {
-        {
-            // Two 0.2 s flashes, 0.6 s in all. neueFarben starts this together with PressColor,
-            // and the flashes end before PressColor's 1.5 s lead-in does.
-            AudioSource.PlayClipAtPoint(nextLevel, transform.position, 1.0f);
-            redButton.SetActive(true);
-            blueButton.SetActive(true);
-            yellowButton.SetActive(true);
-            greenButton.SetActive(true);
-            yield return new WaitForSeconds(0.2f);
-            redButton.SetActive(false);
-            blueButton.SetActive(false);
-            yellowButton.SetActive(false);
-            greenButton.SetActive(false);
-            yield return new WaitForSeconds(0.2f);
-            redButton.SetActive(true);
-            blueButton.SetActive(true);
-            yellowButton.SetActive(true);
-            greenButton.SetActive(true);
-            yield return new WaitForSeconds(0.2f);
-            redButton.SetActive(false);
-            blueButton.SetActive(false);
-            yellowButton.SetActive(false);
-            greenButton.SetActive(false);
-        }
+        // Two 0.2 s flashes, 0.6 s in all. neueFarben starts this together with PressColor,
+        // and the flashes end before PressColor's 1.5 s lead-in does.
+        AudioSource.PlayClipAtPoint(nextLevel, transform.position, 1.0f);
+        redButton.SetActive(true);
+        blueButton.SetActive(true);
+        yellowButton.SetActive(true);
+        greenButton.SetActive(true);
+        yield return new WaitForSeconds(0.2f);
+        redButton.SetActive(false);
+        blueButton.SetActive(false);
+        yellowButton.SetActive(false);
+        greenButton.SetActive(false);
+        yield return new WaitForSeconds(0.2f);
+        redButton.SetActive(true);
+        blueButton.SetActive(true);
+        yellowButton.SetActive(true);
+        greenButton.SetActive(true);
+        yield return new WaitForSeconds(0.2f);
+        redButton.SetActive(false);
+        blueButton.SetActive(false);
+        yellowButton.SetActive(false);
+        greenButton.SetActive(false);
     }
     public void GameOver()
     {
@@ -268,9 +266,6 @@ public class GameSystem : MonoBehaviour
         if (interstitial.IsLoaded())
         {
             interstitial.Show();
-        }
-        else
-        {
         }
     }
 
